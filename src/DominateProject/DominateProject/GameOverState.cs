@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using Dominate.Engine;
+using static Dominate.Engine;
 
 namespace Dominate.States
 {

@@ -19,7 +19,7 @@ namespace Dominate.States
     }
 
 
-    public class GameStateManager<T> where T : Game
+    public partial class GameStateManager<T> where T : Game
     {
 
         internal GraphicsDeviceManager graphics;
@@ -85,7 +85,7 @@ namespace Dominate.States
                 currentState = null;
             }
 
-            if (currentState == null)
+            if (currentState == null && !state.Equals(GameStates.quit))
                 ActivateState(GameStates.quit);
 
         }

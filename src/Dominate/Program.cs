@@ -1,0 +1,11 @@
+namespace Dominate
+{
+    static class Program
+    {
+        static void Main()
+        {
+            using (Dominate game = new Dominate())
+                game.Run();
+        }
+    }
+}
