@@ -189,7 +189,7 @@ namespace Dominate
             {
                 int verPos = movePos;
                 verPos += moves[i];
-                if ((verPos == fromPos) && (_brd[level, movePos] == 0))
+                if ((verPos == fromPos) && (_brd[level, movePos] == 0) && (_brd[level, fromPos] == speler))
                 {
                     isLegal = true;
                     break;
@@ -342,7 +342,7 @@ namespace Dominate
                                         result_from = XY2BOARD(x, y);
                                         result_to = move;
                                     }
-                                    if (v < vmax) return new Move(vmax);
+                                    if (v < vmax) return new Move(v);
                                 }
 
                                 //zet bord terug

@@ -20,6 +20,11 @@ namespace Dominate.Tests
 
         public EngineTests()
         {
+            Watch(engine);
+        }
+
+        void Watch(Engine engine)
+        {
             // As PlayingState does: the engine calls each event without a null check.
             engine.PlayerMoveEvent += () => boardAfterPlayerMove = Layout(engine);
             engine.ComputerMoveEvent += (fromX, fromY, toX, toY) =>
@@ -76,7 +81,7 @@ namespace Dominate.Tests
         }
 
         [Fact]
-        public void TargetsTooFarTakenOrBlockedChangeNothing()
+        public void TargetsTooFarTakenOrBlockedAndSourcesNotYoursChangeNothing()
         {
             engine.setPiece(1, 0, Engine.Piece.P2);
             string before = Layout(engine);
@@ -84,6 +89,8 @@ namespace Dominate.Tests
             engine.playMove(0, 0, 3, 0);
             engine.playMove(0, 0, 1, 0);
             engine.playMove(0, 0, 1, 2);
+            engine.playMove(1, 1, 2, 1);
+            engine.playMove(6, 0, 4, 0);
 
             Assert.Equal(before, Layout(engine));
             Assert.Null(boardAfterPlayerMove);
@@ -103,6 +110,21 @@ namespace Dominate.Tests
             Assert.InRange(distance, 1, 2);
             Assert.Equal(Engine.Piece.P2, engine.Board(move[2], move[3]));
             Assert.Equal(distance == 1 ? Engine.Piece.P2 : Engine.Piece.EMPTY, engine.Board(move[0], move[1]));
+        }
+
+        [Fact]
+        public void ADeeperSearchTakesTheOneBestAnswer()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                engine = new Engine(3);
+                Watch(engine);
+                Load(engine, ".O...../......./..XX.../..XX.../......./......./......X");
+
+                engine.playMove(6, 6, 6, 5);
+
+                Assert.Equal(new[] { 1, 0, 2, 1 }, computerMoves[i]);
+            }
         }
 
         [Fact]
