@@ -13,9 +13,9 @@ namespace Dominate
             public int to;
             public int vresult;
 
-            public Move(int par)
+            public Move(int vresult)
             {
-                this.vresult = par;
+                this.vresult = vresult;
                 this.from = -1;
                 this.to = -1;
             }
@@ -242,7 +242,7 @@ namespace Dominate
             }
         }
 
-        private bool makeMove(int from, int to, Piece p1, Piece p2, int level)
+        private bool makeMove(int from, int to, Piece player, Piece opponent, int level)
         {
             bool madeMove = false;
             int i;
@@ -255,15 +255,15 @@ namespace Dominate
                 // Pas geldige velden manipuleren
                 if (_brd[level,to] == Piece.EMPTY)
                 {
-                    if (i < 8) _brd[level,to] = p1;
+                    if (i < 8) _brd[level,to] = player;
                     else
                     {
-                        _brd[level,to] = p1;
+                        _brd[level,to] = player;
                         _brd[level,from] = Piece.EMPTY;
                     }
                 }
                 // Kleurtjes omdraaien
-                turnOpponentStones(p1, p2, to, level);
+                turnOpponentStones(player, opponent, to, level);
                 madeMove = true;
             }
             return (madeMove);

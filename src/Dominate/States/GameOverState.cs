@@ -54,28 +54,28 @@ namespace Dominate.States
                 for (int x = 0; x < 7; x++)
                 {
                     Piece piece = stateManager.currentGame.gameEngine.Board(x, y);
-                    int unit = 0;
+                    int image = 0;
 
                     switch (piece)
                     {
                         case Piece.EMPTY:
-                            unit = 0;
+                            image = 0;
                             break;
 
                         case Piece.P1:
-                            unit = pieces.Height;
+                            image = pieces.Height;
                             break;
 
                         case Piece.P2:
-                            unit = 2 * pieces.Height;
+                            image = 2 * pieces.Height;
                             break;
 
                         case Piece.BORDER:
-                            unit = 5 * pieces.Height;
+                            image = 5 * pieces.Height;
                             break;
                     }
 
-                    fromRect.X = unit;
+                    fromRect.X = image;
 
                     stateManager.spriteBatch.Draw(pieces, toRect, fromRect, Color.White);
 
@@ -92,33 +92,33 @@ namespace Dominate.States
 
             stateManager.currentGame.gameEngine.determineScore(out p1_score, out p2_score);
 
-            string p1String, p2String, turnString;
+            string p1String, p2String, resultString;
 
-            p1String = string.Format("Me: {0}", p2_score);
+            p2String = string.Format("Me: {0}", p2_score);
 
-            p2String = string.Format("You: {0}", p1_score);
+            p1String = string.Format("You: {0}", p1_score);
 
             if (p1_score > p2_score)
             {
-                turnString = "You won!";
+                resultString = "You won!";
             }
             else if (p2_score > p1_score)
             {
-                turnString = "You lost!";
+                resultString = "You lost!";
             }
             else {
-                turnString = "Draw";
+                resultString = "Draw";
             }
             
 
-            stateManager.spriteBatch.DrawString(actionFont, turnString,
-                new Vector2((480f - actionFont.MeasureString(turnString).X)/2, offsetY - actionFont.MeasureString(turnString).Y), drawColor);
-
-            stateManager.spriteBatch.DrawString(font, p2String,
-                new Vector2((float)offsetX, (float)(toRect.Y + 3)), drawColor);
+            stateManager.spriteBatch.DrawString(actionFont, resultString,
+                new Vector2((480f - actionFont.MeasureString(resultString).X)/2, offsetY - actionFont.MeasureString(resultString).Y), drawColor);
 
             stateManager.spriteBatch.DrawString(font, p1String,
-                new Vector2((float)stateManager.currentGame.GraphicsDevice.Viewport.Width - offsetX - font.MeasureString(p1String).X, (float)(toRect.Y + 3)), drawColor);
+                new Vector2((float)offsetX, (float)(toRect.Y + 3)), drawColor);
+
+            stateManager.spriteBatch.DrawString(font, p2String,
+                new Vector2((float)stateManager.currentGame.GraphicsDevice.Viewport.Width - offsetX - font.MeasureString(p2String).X, (float)(toRect.Y + 3)), drawColor);
 
 
             stateManager.spriteBatch.End();

@@ -116,7 +116,7 @@ namespace Dominate.States
             if (showComputerMoveHelper > 32) showComputerMove = false;
 
             Rectangle sourceRectangle = new Rectangle(0, 0, (int)pieces.Height, (int)pieces.Height);
-            Rectangle Rectangle = new Rectangle(offsetX, offsetY, (int)pieces.Height, (int)pieces.Height);
+            Rectangle destinationRectangle = new Rectangle(offsetX, offsetY, (int)pieces.Height, (int)pieces.Height);
 
             stateManager.spriteBatch.Begin(SpriteSortMode.Deferred,
                                            null);
@@ -166,11 +166,11 @@ namespace Dominate.States
                         }
                     }
                     sourceRectangle.X = image;
-                    stateManager.spriteBatch.Draw(pieces, Rectangle, sourceRectangle, Color.White);
-                    Rectangle.X+=(int)pieces.Height;
+                    stateManager.spriteBatch.Draw(pieces, destinationRectangle, sourceRectangle, Color.White);
+                    destinationRectangle.X+=(int)pieces.Height;
                 }
-                Rectangle.X = offsetX;
-                Rectangle.Y+=(int)pieces.Height;
+                destinationRectangle.X = offsetX;
+                destinationRectangle.Y+=(int)pieces.Height;
             }
 
             // Show Scores
@@ -180,8 +180,8 @@ namespace Dominate.States
             string strScoreP1 = string.Format("You: {0}", scoreP1);
             string strScoreP2 = string.Format("Me: {0}", scoreP2);
 
-            stateManager.spriteBatch.DrawString(font, strScoreP1, new Vector2(offsetX, Rectangle.Y + 3), drawColor);
-            stateManager.spriteBatch.DrawString(font, strScoreP2, new Vector2(stateManager.currentGame.GraphicsDevice.Viewport.Width - offsetX - font.MeasureString(strScoreP2).X, Rectangle.Y + 3), drawColor);
+            stateManager.spriteBatch.DrawString(font, strScoreP1, new Vector2(offsetX, destinationRectangle.Y + 3), drawColor);
+            stateManager.spriteBatch.DrawString(font, strScoreP2, new Vector2(stateManager.currentGame.GraphicsDevice.Viewport.Width - offsetX - font.MeasureString(strScoreP2).X, destinationRectangle.Y + 3), drawColor);
 
             stateManager.spriteBatch.End();
 
