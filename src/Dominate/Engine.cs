@@ -146,13 +146,6 @@ namespace Dominate
 
             if (level == 0)
             {
-                int p1 = 0;
-                int p2 = 0;
-                for (int i = 0; i < 121; i++)
-                {
-                    if (_brd[0, i] == Piece.P1) p1++;
-                    if (_brd[0, i] == Piece.P2) p2++;
-                }
                 GameOverEvent();
                 gameOver = true;
             }

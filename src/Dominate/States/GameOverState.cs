@@ -28,8 +28,7 @@ namespace Dominate.States
 
         public override void Update(GameTime gameTime)
         {
-            GamePadState gameState = GamePad.GetState(PlayerIndex.One);
-            if (gameState.Buttons.Back == ButtonState.Pressed)
+            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
             {
                 stateManager.ActivateState(GameStates.menuState);
             }
@@ -115,10 +114,10 @@ namespace Dominate.States
                 new Vector2((480f - actionFont.MeasureString(resultString).X)/2, offsetY - actionFont.MeasureString(resultString).Y), drawColor);
 
             stateManager.spriteBatch.DrawString(font, p1String,
-                new Vector2((float)offsetX, (float)(toRect.Y + 3)), drawColor);
+                new Vector2(offsetX, toRect.Y + 3), drawColor);
 
             stateManager.spriteBatch.DrawString(font, p2String,
-                new Vector2((float)stateManager.currentGame.GraphicsDevice.Viewport.Width - offsetX - font.MeasureString(p2String).X, (float)(toRect.Y + 3)), drawColor);
+                new Vector2(stateManager.currentGame.GraphicsDevice.Viewport.Width - offsetX - font.MeasureString(p2String).X, toRect.Y + 3), drawColor);
 
 
             stateManager.spriteBatch.End();

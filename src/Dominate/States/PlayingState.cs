@@ -31,8 +31,8 @@ namespace Dominate.States
             pieces = contentManager.Load<Texture2D>("Pieces");
             font = contentManager.Load<SpriteFont>("Scores");
 
-            offsetX = (stateManager.currentGame.GraphicsDevice.Viewport.Width - 7 * (int)pieces.Height) / 2;
-            offsetY = (stateManager.currentGame.GraphicsDevice.Viewport.Height - 7 * (int)pieces.Height) / 2;
+            offsetX = (stateManager.currentGame.GraphicsDevice.Viewport.Width - 7 * pieces.Height) / 2;
+            offsetY = (stateManager.currentGame.GraphicsDevice.Viewport.Height - 7 * pieces.Height) / 2;
 
             stateManager.currentGame.gameEngine.PlayerMoveEvent += new Engine.PlayerMove(gameEngine_PlayerMoveEvent);
             stateManager.currentGame.gameEngine.ComputerMoveEvent += new Engine.ComputerMove(gameEngine_ComputerMoveEvent);
@@ -82,8 +82,8 @@ namespace Dominate.States
                 GestureSample gesture = TouchPanel.ReadGesture();
                 if (gesture.GestureType == GestureType.Tap)
                 {
-                    int curX = (int)(gesture.Position.X - offsetX) / (int)pieces.Height;
-                    int curY = (int)(gesture.Position.Y - offsetY) / (int)pieces.Height;
+                    int curX = (int)(gesture.Position.X - offsetX) / pieces.Height;
+                    int curY = (int)(gesture.Position.Y - offsetY) / pieces.Height;
 
                     if (stateManager.currentGame.gameEngine.Board(curX, curY) == Engine.Piece.P1)
                     {
@@ -115,8 +115,8 @@ namespace Dominate.States
 
             if (showComputerMoveHelper > 32) showComputerMove = false;
 
-            Rectangle sourceRectangle = new Rectangle(0, 0, (int)pieces.Height, (int)pieces.Height);
-            Rectangle destinationRectangle = new Rectangle(offsetX, offsetY, (int)pieces.Height, (int)pieces.Height);
+            Rectangle sourceRectangle = new Rectangle(0, 0, pieces.Height, pieces.Height);
+            Rectangle destinationRectangle = new Rectangle(offsetX, offsetY, pieces.Height, pieces.Height);
 
             stateManager.spriteBatch.Begin(SpriteSortMode.Deferred,
                                            null);
@@ -134,12 +134,12 @@ namespace Dominate.States
                     switch (drawPiece)
                     {
                         case Engine.Piece.EMPTY: image = 0; break;
-                        case Engine.Piece.P1: image = (int)pieces.Height; break;
-                        case Engine.Piece.P2: image = 2*(int)pieces.Height; break;
-                        case Engine.Piece.BORDER: image = 5*(int)pieces.Height; break;
+                        case Engine.Piece.P1: image = pieces.Height; break;
+                        case Engine.Piece.P2: image = 2*pieces.Height; break;
+                        case Engine.Piece.BORDER: image = 5*pieces.Height; break;
                     }
                     if ((currentSelectedX == x) && (currentSelectedY == y))
-                        image += 2 * (int)pieces.Height;
+                        image += 2 * pieces.Height;
                     if (showComputerMove)
                     {
                         int tx = computerFromX;
@@ -151,8 +151,7 @@ namespace Dominate.States
                         }
                         if ((tx == x) && (ty == y))
                         {
-                            int temp = showComputerMoveHelper / 4;
-                            switch (temp)
+                            switch (showComputerMoveHelper / 4)
                             {
                                 case 0:
                                 case 2:
@@ -160,17 +159,17 @@ namespace Dominate.States
                                 case 6:
                                 case 8:
                                 case 10:
-                                    image += 2 * (int)pieces.Height;
+                                    image += 2 * pieces.Height;
                                     break;
                             }
                         }
                     }
                     sourceRectangle.X = image;
                     stateManager.spriteBatch.Draw(pieces, destinationRectangle, sourceRectangle, Color.White);
-                    destinationRectangle.X+=(int)pieces.Height;
+                    destinationRectangle.X+=pieces.Height;
                 }
                 destinationRectangle.X = offsetX;
-                destinationRectangle.Y+=(int)pieces.Height;
+                destinationRectangle.Y+=pieces.Height;
             }
 
             // Show Scores
